@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
-using VellaLix.Module.Reporting;
 using VellaLix.Utils.Common;
 using VellaLix.Utils.http;
 using VellaLix.Utils.os;
-using VellaLix.Utils.win;
 using log4net;
 using VellaLix.Utils;
 
