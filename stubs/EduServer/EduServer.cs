@@ -58,7 +58,6 @@ namespace EduServerStub
         private static readonly JsonSerializerOptions mJson = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };
 
         private readonly WebApplication mApp;
-        private int mNextId = 1;
 
         public EduState State { get; }
         public String BaseUrl => mApp.Urls.First() + "/";
@@ -95,7 +94,7 @@ namespace EduServerStub
 
         private String newId(String prefix)
         {
-            return prefix + "-" + System.Threading.Interlocked.Increment(ref mNextId);
+            return prefix + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
         private Object tree(String parentId)
@@ -141,7 +140,7 @@ namespace EduServerStub
                 InviteBody invite = await body<InviteBody>(request);
                 ClassRoom room = s.classes.FirstOrDefault(c => c.conferenceNumber == conferenceNumber);
                 if (room == null) return Results.Ok(new { errorCode = 404 });
-                if (!s.callHistory.ContainsKey(invite.model ?? "")) s.callHistory[invite.model ?? ""] = new List<Object>();
+                s.callHistory.TryAdd(invite.model ?? "", new List<Object>());
                 s.callHistory[invite.model ?? ""].Add(new { conferenceNumber, className = room.name, invite.numbers });
                 return Results.Ok(new { errorCode = 200 });
             });
