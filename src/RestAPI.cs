@@ -297,10 +297,9 @@ namespace VellaLix.Module.RestAPI
                         mProvision.uri= string.IsNullOrEmpty(response.callUri) ? startCallUri(mUserProfile.id.ToString(), mProvision.deviceType) : response.callUri;
                         log.Info("mUserProfile.cellPhone: " + LogUtil.Base64Log($"{mUserProfile?.cellPhone}"));
                         // Strips every "+digits-" country-code prefix from the profile phone
-                        // number, so "+86-13800000000" becomes "13800000000". If cellPhone is
-                        // null, Regex.Replace throws, and the catch below turns the login result
-                        // into ServerError.
-                        string phone = Regex.Replace(mUserProfile.cellPhone, @"\+[0-9]{1,}-", "");
+                        // number, so "+86-13800000000" becomes "13800000000". A profile with no
+                        // cellPhone gives an empty phone.
+                        string phone = Regex.Replace(mUserProfile.cellPhone ?? "", @"\+[0-9]{1,}-", "");
                         // loginRequest may not exist yet on a first login, so it is prepared here
                         // before account and model are written into it.
                         if (loginRequest ==null) { PrepareLoginRequest();}

@@ -98,6 +98,8 @@ namespace VellaLix.Tests
             Assert.Equal("1.0.0.0", mProvision.softwareVersion);
             Assert.Equal("13800000000", mApi.loginRequest.account);
             Assert.Equal("13800000000Win", mApi.loginRequest.model);
+            signIn("p-zhao");
+            Assert.Equal("", mApi.loginRequest.account);
         }
 
         [Fact]
