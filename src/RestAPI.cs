@@ -639,12 +639,21 @@ namespace VellaLix.Module.RestAPI
         private void handleAddPairedMemberResponse(HttpResponse httpResponse)
         {
             RestAPIResults restAPIResults = GetRestResponseStatusCode(httpResponse);
-            String data = Encoding.UTF8.GetString(httpResponse.Data);
-            // Unlike the other handlers, this parse is not inside a try block, and it runs
-            // whatever the HTTP status was. The body's errorCode overrides the HTTP result, and
-            // the whole body is logged as an error whenever the final result is not NoError.
-            EduResponse response = (EduResponse)JsonUtil.toObject(data, typeof(EduResponse));
-            if (200 != response.errorCode) restAPIResults = RestAPIResults.ServerError;
+            String data = httpResponse == null ? "" : Encoding.UTF8.GetString(httpResponse.Data);
+            // Unlike the other handlers, this parse runs whatever the HTTP status was. The body's
+            // errorCode overrides the HTTP result: no reply, a body that is empty or not JSON, or
+            // an errorCode other than 200 is ServerError, and the whole body is logged as an error
+            // whenever the final result is not NoError.
+            EduResponse response = null;
+            try
+            {
+                response = (EduResponse)JsonUtil.toObject(data, typeof(EduResponse));
+            }
+            catch (Exception e)
+            {
+                log.Info("handleAddPairedMemberResponse, JsonUtil.toObject exception:" + e.StackTrace);
+            }
+            if (200 != response?.errorCode) restAPIResults = RestAPIResults.ServerError;
             log.Info("handleAddPairedMemberResponse : " + restAPIResults);
             if(restAPIResults != RestAPIResults.NoError) log.Error(data);
             // Callers only receive the status, never the parsed body.
@@ -739,11 +748,19 @@ namespace VellaLix.Module.RestAPI
         private void handleInvite2ClassResponse(HttpResponse httpResponse)
         {
             RestAPIResults restAPIResults = GetRestResponseStatusCode(httpResponse);
-            String data = Encoding.UTF8.GetString(httpResponse.Data);
+            String data = httpResponse == null ? "" : Encoding.UTF8.GetString(httpResponse.Data);
             // This uses the same rule as AddPairedMember: the body is parsed unconditionally, and
             // errorCode 200 is required for NoError.
-            EduResponse response = (EduResponse)JsonUtil.toObject(data, typeof(EduResponse));
-            if (200 != response.errorCode) restAPIResults = RestAPIResults.ServerError;
+            EduResponse response = null;
+            try
+            {
+                response = (EduResponse)JsonUtil.toObject(data, typeof(EduResponse));
+            }
+            catch (Exception e)
+            {
+                log.Info("handleInvite2ClassResponse, JsonUtil.toObject exception:" + e.StackTrace);
+            }
+            if (200 != response?.errorCode) restAPIResults = RestAPIResults.ServerError;
             log.Info("handleInvite2ClassResponse : " + restAPIResults);
             if (restAPIResults != RestAPIResults.NoError) log.Error(data);
             mCallbacks.onRestInvite2ClassResult(null, restAPIResults);

@@ -266,6 +266,8 @@ namespace VellaLix.Tests
             var (response, result) = call("onRestEduSdkLoginResult", () => mApi.sdkEduLogin("ent-1", "Room PC", "t-li", 3));
             Assert.Equal(RestAPIResults.ServerError, result);
             Assert.Null(response);
+            Assert.Equal(RestAPIResults.ServerError, call("onRestAddPairedMemberResult", () => mApi.AddPairedMember(Key, "ent-1", new AddPairedMemberData { userId = "1001", number = "8003" })).result);
+            Assert.Equal(RestAPIResults.ServerError, call("onRestInvite2ClassResult", () => mApi.Invite2Class(new InviteData { conferenceNumber = "900100", model = "m1" })).result);
         }
 
         [Fact]
@@ -286,6 +288,8 @@ namespace VellaLix.Tests
             var (response, result) = call("onRestGetEduRoleResult", () => mApi.GetEduRole(Key, "class-1", "1001@edu"));
             Assert.Equal(RestAPIResults.ServerError, result);
             Assert.Null(response);
+            mApi = create(serveOnce("<html>not json</html>"));
+            Assert.Equal(RestAPIResults.ServerError, call("onRestInvite2ClassResult", () => mApi.Invite2Class(new InviteData { conferenceNumber = "900100", model = "m1" })).result);
         }
 
         [Fact]
@@ -295,6 +299,7 @@ namespace VellaLix.Tests
             Assert.Equal(RestAPIResults.ServerError, result);
             Assert.Equal(404, ((PairedMemberResponse)response).errorCode);
             Assert.Equal(RestAPIResults.ServerError, call("onRestAddPairedMemberResult", () => mApi.AddPairedMember(Key, "ent-1", new AddPairedMemberData { userId = "1001" })).result);
+            Assert.Equal(RestAPIResults.ServerError, call("onRestAddPairedMemberResult", () => mApi.AddPairedMember("wrong", "ent-1", new AddPairedMemberData { userId = "1001", number = "8003" })).result);
             Assert.Equal(RestAPIResults.ServerError, call("onRestInvite2ClassResult", () => mApi.Invite2Class(new InviteData { conferenceNumber = "000000", model = "m1" })).result);
         }
     }
