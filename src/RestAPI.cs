@@ -196,10 +196,9 @@ namespace VellaLix.Module.RestAPI
             // The body is logged Base64-encoded rather than as plain text, the same as the login
             // and live responses.
             log.Info("---verify--- response:" + LogUtil.Base64Log(data));
-            // Comparing with 0 relies on NoError being the enum's zero value. A successful status
-            // with an empty body takes the else branch and reports a null response with that
-            // status.
-            if (restAPIResults==0 && !string.IsNullOrEmpty(data))
+            // A successful status with an empty body takes the else branch and reports a null
+            // response with that status.
+            if (restAPIResults == RestAPIResults.NoError && !string.IsNullOrEmpty(data))
             {
                 // This empty instance is what reaches the callback when parsing throws, because
                 // toObject fails before the assignment. The caller then gets a non-null, empty
