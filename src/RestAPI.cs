@@ -176,10 +176,9 @@ namespace VellaLix.Module.RestAPI
         {
             // The password is sent as the raw request body, not wrapped in JSON. The other
             // identifiers travel in the URL.
-            String data = password;
             Uri uri = mUris.getEduVerifyUrl(securityKey,classConfId,liveVideoId);
             HttpRequest request = new HttpPost(uri);
-            request.setData(data);
+            request.setData(password);
             HttpConnector.postExecute(request, handleVerifyResponse);
         }
         private void handleVerifyResponse(HttpResponse httpResponse)
@@ -463,7 +462,6 @@ namespace VellaLix.Module.RestAPI
             // onRestGetMember callback, and this tag is how the receiver tells them apart. resp
             // stays null on any failure.
             GetMemberResponse response = new GetMemberResponse(ITEM_TYPE.Department);
-            DevicesResponse devicesResponse = null;
             if (restAPIResults == RestAPIResults.NoError)
             {
 
@@ -472,8 +470,7 @@ namespace VellaLix.Module.RestAPI
                 {
                     String data = Encoding.UTF8.GetString(httpResponse.Data);
                     log.Info("---GetMemberByDepartment--- response:" + data);
-                    devicesResponse = (DevicesResponse)JsonUtil.toObject(data, typeof(DevicesResponse));
-                    response.resp = devicesResponse; 
+                    response.resp = (DevicesResponse)JsonUtil.toObject(data, typeof(DevicesResponse));
                 }
                 catch (Exception e)
                 {
@@ -508,7 +505,6 @@ namespace VellaLix.Module.RestAPI
             // The Group tag lets the shared onRestGetMember callback tell this result from the
             // department and parameter queries.
             GetMemberResponse response = new GetMemberResponse(ITEM_TYPE.Group);
-            DevicesResponse devicesResponse = null;
             if (restAPIResults == RestAPIResults.NoError)
             {
 
@@ -517,8 +513,7 @@ namespace VellaLix.Module.RestAPI
                 {
                     String data = Encoding.UTF8.GetString(httpResponse.Data);
                     log.Info("---GetMemberByGroup--- response:" + data);
-                    devicesResponse = (DevicesResponse)JsonUtil.toObject(data, typeof(DevicesResponse));
-                    response.resp = devicesResponse;
+                    response.resp = (DevicesResponse)JsonUtil.toObject(data, typeof(DevicesResponse));
 
                 }
                 catch (Exception e)
@@ -554,7 +549,6 @@ namespace VellaLix.Module.RestAPI
             // Parameter searches are tagged as Device so the shared callback can route them
             // separately.
             GetMemberResponse response = new GetMemberResponse(ITEM_TYPE.Device);
-            DevicesResponse devicesResponse = null;
             if (restAPIResults == RestAPIResults.NoError)
             {
 
@@ -563,8 +557,7 @@ namespace VellaLix.Module.RestAPI
                 {
                     String data = Encoding.UTF8.GetString(httpResponse.Data);
                     log.Info("---GetMemberByParam--- response:" + data);
-                    devicesResponse = (DevicesResponse)JsonUtil.toObject(data, typeof(DevicesResponse));
-                    response.resp = devicesResponse;
+                    response.resp = (DevicesResponse)JsonUtil.toObject(data, typeof(DevicesResponse));
 
                 }
                 catch (Exception e)
@@ -670,8 +663,7 @@ namespace VellaLix.Module.RestAPI
             Uri uri = mUris.getDeletePairedMemberUrl(securityKey);
             HttpRequest request = new HttpDelete(uri);
             // The id list is sent as a JSON array in the body of a DELETE request.
-            string push_str = JsonUtil.toJson(data);
-            request.setData(push_str);
+            request.setData(JsonUtil.toJson(data));
             HttpConnector.postExecute(request, handleDeletePairedMemberResponse);
 
         }
@@ -739,8 +731,7 @@ namespace VellaLix.Module.RestAPI
             // included, is also serialized as the JSON body.
             Uri uri = mUris.getInvite2ClassUrl(inviteData.conferenceNumber);
             HttpRequest request = new HttpPost(uri);
-            string push_str = JsonUtil.toJson(inviteData);
-            request.setData(push_str);
+            request.setData(JsonUtil.toJson(inviteData));
             HttpConnector.postExecute(request, handleInvite2ClassResponse);
 
         }
