@@ -399,7 +399,7 @@ namespace VellaLix.Module.RestAPI
         /// </summary>
         public void GetDepartmentTree(String securityKey, String enterpriseId) 
         {
-            log.Info(string.Format("---GetDepartmentTree--- "));
+            log.Info("---GetDepartmentTree--- ");
             Uri uri = mUris.getDepartmentTreeUrl(securityKey, enterpriseId);
             HttpRequest request = new HttpGet(uri);
             HttpConnector.postExecute(request, handleGetDepartmentTreeResponse);
@@ -443,7 +443,7 @@ namespace VellaLix.Module.RestAPI
         /// <param name="departmentId"></param>
         public void GetMemberByDepartment(String securityKey, String enterpriseId,String departmentId,int pageSize)
         {
-            log.Info(string.Format("---GetMemberByDepartment--- "));
+            log.Info("---GetMemberByDepartment--- ");
             // pageSize is passed straight into the URL, and no paging beyond that single request
             // happens here.
             Uri uri = mUris.getMemberByDepartmentUrl(securityKey, enterpriseId, departmentId, pageSize);
@@ -490,7 +490,7 @@ namespace VellaLix.Module.RestAPI
         /// <param name="groupId"></param>
         public void GetMemberByGroup(String securityKey, String enterpriseId, String groupId, int pageSize)
         {
-            log.Info(string.Format("---GetMemberByGroup--- "));
+            log.Info("---GetMemberByGroup--- ");
             Uri uri = mUris.getMemberByGroupUrl(securityKey, enterpriseId, groupId, pageSize);
             HttpRequest request = new HttpGet(uri);
             HttpConnector.postExecute(request, handleGetMemberByGroupResponse);
@@ -534,7 +534,7 @@ namespace VellaLix.Module.RestAPI
         /// <param name="condition"></param>
         public void GetMemberByParam(String securityKey, String enterpriseId, String condition, int pageSize)
         {
-            log.Info(string.Format("---GetMemberByParam--- "));
+            log.Info("---GetMemberByParam--- ");
             Uri uri = mUris.getMemberByParamUrl(securityKey, enterpriseId, condition, pageSize);
             HttpRequest request = new HttpGet(uri);
             HttpConnector.postExecute(request, handleGetMemberByParamResponse);
@@ -578,7 +578,7 @@ namespace VellaLix.Module.RestAPI
         /// <param name="userId"></param>
         public void GetPairedMemberByUserId(String securityKey, String enterpriseId, String userId)
         {
-            log.Info(string.Format("---GetPairedMemberByUserId--- "));
+            log.Info("---GetPairedMemberByUserId--- ");
             Uri uri = mUris.getPairedMemberByUserIdUrl(securityKey, enterpriseId, userId);
             HttpRequest request = new HttpGet(uri);
             HttpConnector.postExecute(request, handleGetPairedMemberByUserIdResponse);
@@ -683,7 +683,7 @@ namespace VellaLix.Module.RestAPI
         /// <param name="userId"></param>
         public void QuickClasses(String securityKey, String enterpriseId, String userId)
         {
-            log.Info(string.Format("---QuickClasses--- "));
+            log.Info("---QuickClasses--- ");
             Uri uri = mUris.getQuickClassesUrl(securityKey, enterpriseId, userId);
             HttpRequest request = new HttpGet(uri);
             HttpConnector.postExecute(request, handleQuickClassesResponse);
