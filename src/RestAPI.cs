@@ -293,7 +293,7 @@ namespace VellaLix.Module.RestAPI
                         // The server's callUri wins when it is non-empty. Otherwise a call URI is
                         // built locally from the user id and the provisioned device type.
                         mProvision.uri= string.IsNullOrEmpty(response.callUri) ? startCallUri(mUserProfile.id.ToString(), mProvision.deviceType) : response.callUri;
-                        log.Info("mUserProfile.cellPhone: " + LogUtil.Base64Log($"{mUserProfile?.cellPhone}"));
+                        log.Info("mUserProfile.cellPhone: " + LogUtil.Base64Log(mUserProfile.cellPhone ?? ""));
                         // Strips every "+digits-" country-code prefix from the profile phone
                         // number, so "+86-13800000000" becomes "13800000000". A profile with no
                         // cellPhone gives an empty phone.
