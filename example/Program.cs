@@ -1,5 +1,5 @@
-// The library's one caller: starts the stand-in server on a loopback port, signs in, then calls
-// a few other jobs and prints each result as it arrives.
+// The library's one caller: starts the stand-in server on a loopback port, signs in, then
+// makes a few other calls and prints each result as it arrives.
 using System;
 using System.Collections.Generic;
 using System.Threading;
